@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.DataModel;
+using static Assets.Scripts.DataModel;
 
 /// <summary>
 /// Builds one shadow-caster object per grid cell covered by a collider with the tag, and publishes
