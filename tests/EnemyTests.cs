@@ -1,0 +1,161 @@
+using System.Linq;
+using Pathfinding;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class EnemyTests
+{
+    [Fact]
+    public void EnemiesSpawnAtSpawnPointsInEachPhaseMix()
+    {
+        Play.Map(spawning: true);
+        Assert.Contains("particles SpawnPoint(Clone)", Play.started);
+        Play.Do("wait 2.1");
+        var points = Object.FindObjectsOfType<SpawnPoint>().Select(p => p.transform.position).ToList();
+        var enemy = Object.FindObjectsOfType<Transform>().Single(t => t.name is "Crab(Clone)" or "Sniper(Clone)");
+        Assert.Contains(points, p => (p - enemy.position).magnitude < 1);
+
+        var spawner = Object.FindObjectOfType<Spawner>();
+        foreach (var (phase, crabs, snipers, tanks) in new[] { (0, 0.6f, 0.4f, 0f), (1, 0.5f, 0.3f, 0.2f) })
+        {
+            Object.FindObjectOfType<GameManager>().phaseLevel = phase;
+            int[] was = { Play.Count("Crab(Clone)"), Play.Count("Sniper(Clone)"), Play.Count("Tank(Clone)") };
+            for (int i = 0; i < 500; i++) spawner.SpawnObject();
+            Assert.InRange(Play.Count("Crab(Clone)") - was[0], 500 * crabs - 45, 500 * crabs + 45);
+            Assert.InRange(Play.Count("Sniper(Clone)") - was[1], 500 * snipers - 45, 500 * snipers + 45);
+            Assert.InRange(Play.Count("Tank(Clone)") - was[2], 500 * tanks - 45, 500 * tanks + 45);
+        }
+    }
+
+    [Fact]
+    public void CrabFollowsAPathRoundWallsBitesAndDiesToThreeShots()
+    {
+        var player = Play.Map();
+        var walls = Play.Tiles("Walls");
+        var wall = walls.Keys.First(c => walls[c].name == "wall" && !walls.ContainsKey(new Vector3Int(c.x, c.y - 3, 0)) && !walls.ContainsKey(new Vector3Int(c.x, c.y + 3, 0)));
+        Path path = null;
+        var seeker = Play.Spawn(0, 0, 10).GetComponent<Seeker>();
+        seeker.StartPath(new Vector3(wall.x + 0.5f, wall.y - 2.5f), new Vector3(wall.x + 0.5f, wall.y + 3.5f), p => path = p);
+        Assert.InRange((path.vectorPath.Last() - new Vector3(wall.x + 0.5f, wall.y + 3.5f)).magnitude, 0, 0.01f);
+        for (int i = 0; i < path.vectorPath.Count; i++)
+        {
+            Assert.False(walls.ContainsKey(new Vector3Int(Mathf.FloorToInt(path.vectorPath[i].x), Mathf.FloorToInt(path.vectorPath[i].y), 0)));
+            if (i > 0) Assert.InRange((path.vectorPath[i] - path.vectorPath[i - 1]).magnitude, 0.9f, 1.5f);
+        }
+
+        Object.Destroy(seeker.gameObject);
+        var crab = Play.Spawn(0, 4, -4);
+        Assert.Contains("sound Boom4", Play.Do("wait 1.5"));
+        Assert.True(player.currentHealth < 100 && player.currentHealth % 20 == 0);
+        Assert.InRange(Vector2.Distance(crab.transform.position, player.transform.position), 0, 1.5f);
+
+        player.transform.position = new Vector3(0.5f, -3.5f);
+        crab.transform.position = new Vector3(6.5f, -3.5f);
+        Play.Do("mouse 1800 540", "wait 0.1", "press Mouse0", "wait 0.4", "press Mouse0", "wait 0.4");
+        Assert.Equal(32, crab.GetComponent<EnemyAI>().currentHealth);
+        Play.Do("press Mouse0", "wait 0.4");
+        Assert.True(crab == null);
+    }
+
+    [Fact]
+    public void DeadEnemiesDropLootByTheirChances()
+    {
+        Play.Map();
+        foreach (var (kind, ammo, medkit, time) in new[] { (0, 0.2f, 0.2f, 0.1f), (1, 0.4f, 0.2f, 0f), (2, 1f, 0.2f, 0f) })
+        {
+            int[] was = { Play.Count("AmmoBox(Clone)"), Play.Count("MedkitBox(Clone)"), Play.Count("TimeItem(Clone)") };
+            var enemies = Enumerable.Range(0, 300).Select(i => Object.Instantiate(Play.Prefab(kind), new Vector3(10, 10), Quaternion.identity)).ToList();
+            Play.Do("wait 0.02");
+            foreach (var e in enemies) Host.Set(e.GetComponents<MonoBehaviour>().Last(), "currentHealth", 0);
+            Play.Do("wait 0.02");
+            Assert.All(enemies, e => Assert.True(e == null));
+            Assert.InRange(Play.Count("AmmoBox(Clone)") - was[0], 300 * ammo - 25, 300 * ammo + 25);
+            Assert.InRange(Play.Count("MedkitBox(Clone)") - was[1], 300 * medkit - 25, 300 * medkit + 25);
+            Assert.InRange(Play.Count("TimeItem(Clone)") - was[2], 300 * time - 20, 300 * time + 20);
+        }
+    }
+
+    [Fact]
+    public void SniperStopsWithinTenUnitsAndFiresLasers()
+    {
+        var player = Play.Map();
+        var sniper = Play.Spawn(1, 0, -18);
+        var output = Play.Do("wait 5");
+        Assert.InRange(Vector2.Distance(sniper.transform.position, player.transform.position), 8, 10);
+        Assert.Contains("sound Laser", output);
+        Assert.True(player.currentHealth < 100 && player.currentHealth % 20 == 0);
+    }
+
+    [Fact]
+    public void TankWalksToTheMachineAndEachAttackClipHitsIt()
+    {
+        Play.Map();
+        Object.FindObjectOfType<TimeMachineManager>().TakeHit(-100);
+        var tank = Play.Spawn(2, 6, 0);
+        Play.Do("wait 4");
+        Assert.InRange(tank.transform.position.magnitude, 0, 2.1f);
+        float health = Play.Health("MachineHealth");
+        Assert.True(health < 100 && health % 20 == 0);
+        Play.Do("wait 1");
+        Assert.Equal(health - 20, Play.Health("MachineHealth"));
+    }
+
+    [Fact]
+    public void PickupsGiveAmmoHealthAndMachineHealthToThePlayerOnly()
+    {
+        var player = Play.Map();
+        var crab = Play.Prefab(0).GetComponent<EnemyAI>();
+        GameObject Box(GameObject prefab) => Object.Instantiate(prefab, player.transform.position + new Vector3(1.5f, 0), Quaternion.identity);
+
+        var ammo = Box(crab.ammoBox);
+        var bullet = Object.Instantiate(player.bullet, ammo.transform.position + new Vector3(0, -1), Quaternion.identity);
+        bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 10);
+        Play.Do("wait 0.3");
+        Assert.True(ammo != null);
+        Assert.Contains("sound Pickup", Play.Do("hold d", "wait 0.3", "release d"));
+        Assert.True(ammo == null);
+        Assert.Equal(105, player.ammoTotal);
+
+        foreach (var (from, to) in new[] { (50, 75), (90, 100) })
+        {
+            player.currentHealth = from;
+            Box(crab.medkitBox);
+            Play.Do("hold d", "wait 0.3", "release d");
+            Assert.Equal(to, player.currentHealth);
+        }
+
+        var item = Box(crab.timeObject);
+        Play.Do("hold d", "wait 0.3", "release d");
+        Assert.True(item == null);
+        Assert.Equal(15, Play.Health("MachineHealth"));
+    }
+
+    [Fact]
+    public void PlayerSetsOffAMineThatHurtsEveryoneInRange()
+    {
+        var player = Play.Map();
+        var mine = GameObject.Find("Mine");
+        var near = Play.Spawn(0, mine.transform.position.x + 2, mine.transform.position.y);
+        var far = Play.Spawn(1, mine.transform.position.x + 8, mine.transform.position.y - 8);
+        player.transform.position = mine.transform.position + new Vector3(0, 2);
+        Play.Do("hold s", "wait 0.3", "release s");
+        Assert.True(mine == null);
+        Assert.Equal(70, player.currentHealth);
+        Assert.Equal(70, near.GetComponent<EnemyAI>().currentHealth);
+        Assert.Equal(100, far.GetComponent<RangeEnemyAI>().currentHealth);
+    }
+
+    [Fact]
+    public void EnemyHealthBarsStayUprightAboveTheirEnemy()
+    {
+        Play.Map();
+        var sniper = Play.Spawn(1, 12, 3);
+        Play.Do("wait 0.5");
+        var bar = sniper.transform.GetChild(0);
+        Assert.NotEqual(1, sniper.transform.rotation.w, 3);
+        Assert.Equal(1, bar.rotation.w, 3);
+        Assert.Equal(sniper.transform.position.x, bar.position.x, 3);
+        Assert.Equal(sniper.transform.position.y + 1, bar.position.y, 3);
+    }
+}
