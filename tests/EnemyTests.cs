@@ -20,11 +20,7 @@ public class EnemyTests
         foreach (var (phase, crabs, snipers, tanks) in new[] { (0, 0.6f, 0.4f, 0f), (1, 0.5f, 0.3f, 0.2f) })
         {
             Object.FindObjectOfType<GameManager>().phaseLevel = phase;
-            int[] was = { Play.Count("Crab(Clone)"), Play.Count("Sniper(Clone)"), Play.Count("Tank(Clone)") };
-            for (int i = 0; i < 500; i++) spawner.SpawnObject();
-            Assert.InRange(Play.Count("Crab(Clone)") - was[0], 500 * crabs - 45, 500 * crabs + 45);
-            Assert.InRange(Play.Count("Sniper(Clone)") - was[1], 500 * snipers - 45, 500 * snipers + 45);
-            Assert.InRange(Play.Count("Tank(Clone)") - was[2], 500 * tanks - 45, 500 * tanks + 45);
+            Play.Shares(500, () => { for (int i = 0; i < 500; i++) spawner.SpawnObject(); }, ("Crab(Clone)", crabs), ("Sniper(Clone)", snipers), ("Tank(Clone)", tanks));
         }
     }
 
@@ -64,15 +60,14 @@ public class EnemyTests
         Play.Map();
         foreach (var (kind, ammo, medkit, time) in new[] { (0, 0.2f, 0.2f, 0.1f), (1, 0.4f, 0.2f, 0f), (2, 1f, 0.2f, 0f) })
         {
-            int[] was = { Play.Count("AmmoBox(Clone)"), Play.Count("MedkitBox(Clone)"), Play.Count("TimeItem(Clone)") };
             var enemies = Enumerable.Range(0, 300).Select(i => Object.Instantiate(Play.Prefab(kind), new Vector3(10, 10), Quaternion.identity)).ToList();
             Play.Do("wait 0.02");
-            foreach (var e in enemies) Host.Set(e.GetComponents<MonoBehaviour>().Last(), "currentHealth", 0);
-            Play.Do("wait 0.02");
+            Play.Shares(300, () =>
+            {
+                foreach (var e in enemies) Host.Set(e.GetComponents<MonoBehaviour>().Last(), "currentHealth", 0);
+                Play.Do("wait 0.02");
+            }, ("AmmoBox(Clone)", ammo), ("MedkitBox(Clone)", medkit), ("TimeItem(Clone)", time));
             Assert.All(enemies, e => Assert.True(e == null));
-            Assert.InRange(Play.Count("AmmoBox(Clone)") - was[0], 300 * ammo - 25, 300 * ammo + 25);
-            Assert.InRange(Play.Count("MedkitBox(Clone)") - was[1], 300 * medkit - 25, 300 * medkit + 25);
-            Assert.InRange(Play.Count("TimeItem(Clone)") - was[2], 300 * time - 20, 300 * time + 20);
         }
     }
 

@@ -19,6 +19,16 @@ public class PlayerTests
     }
 
     [Fact]
+    public void CameraAndPlayerLightKeepTheirRotationAsThePlayerTurns()
+    {
+        var player = Play.Map();
+        Play.Do("mouse 1800 540", "wait 0.1", "mouse 960 100", "wait 0.1");
+        Assert.Equal(0, player.transform.rotation.w, 3);
+        Assert.Equal(1, Camera.main.transform.rotation.w, 3);
+        Assert.Equal(1, GameObject.Find("PlayerLight").transform.rotation.w, 3);
+    }
+
+    [Fact]
     public void WeaponFiresReloadsAndStrikes()
     {
         var player = Play.Map();
