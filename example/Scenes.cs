@@ -49,7 +49,7 @@ public static class Scenes
         Add<MenuButton>(button, ("theText", Add<Text>(Make("Text", button.transform), ("text", label))));
     }
 
-    static GameObject Drop() 
+    static GameObject Drop()
     {
         var drop = Prefab("Drop");
         Add<SpriteRenderer>(drop, ("color", new Color(0.6f, 0.7f, 1, 0)));

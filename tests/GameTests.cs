@@ -45,7 +45,7 @@ public class GameTests
         Assert.Contains("STARTED", Play.Do("wait 30.1"));
         Assert.Contains("Objective: Defend Time Machine", Play.Do("wait 10", "show"));
         Assert.InRange(Object.FindObjectOfType<TimeMachineManager>().timeLeftToRepair, 169.5f, 170.5f);
-        Assert.InRange(progress.GetFloat("Progress"), 0.02f, 0.06f);
+        Assert.InRange(progress.floats["Progress"], 0.02f, 0.06f);
         var end = Play.Do("wait 171");
         Assert.Contains("stop Music", end);
         Assert.Contains("sound Victory", end);

@@ -12,7 +12,7 @@ namespace UnityEngine
         public static float deltaTime => Host.FrameSeconds * timeScale;
     }
 
-    public enum KeyCode { None, Escape, Mouse0, Mouse1, A, D, E, R, S, W, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { Escape, Mouse0, Mouse1, A, D, E, R, S, W, LeftArrow, RightArrow, UpArrow, DownArrow }
 
     public static class Input
     {
@@ -103,7 +103,7 @@ namespace UnityEngine
     public class Animator : Component
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, (float, string)> triggerEvents = new Dictionary<string, (float, string)>();
         readonly Dictionary<string, (float, string)> loopEvents = new Dictionary<string, (float, string)>();
         readonly Dictionary<string, float> loopTimes = new Dictionary<string, float>();
@@ -128,7 +128,6 @@ namespace UnityEngine
 
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
 
         /// <summary>Runs the animation events due this frame.</summary>
         internal void Tick()

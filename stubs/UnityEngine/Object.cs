@@ -23,8 +23,6 @@ namespace UnityEngine
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => id;
 
-        public static T Instantiate<T>(T original) where T : Object => Host.Clone(original, null);
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             var clone = Host.Clone(original, null);
@@ -139,7 +137,6 @@ namespace UnityEngine
 
         public Vector3 up => rotation * Vector3.up;
         public void Translate(Vector3 translation) => position += rotation * translation;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }

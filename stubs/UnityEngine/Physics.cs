@@ -58,12 +58,6 @@ namespace UnityEngine
         internal override Area Shape => Area.Circle(transform.position, radius);
     }
 
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = new Vector2(1, 1);
-        internal override Area Shape => Area.Box((Vector2)transform.position - size / 2, (Vector2)transform.position + size / 2);
-    }
-
     /// <summary>A unit box per filled cell of the Tilemap on its object.</summary>
     public class TilemapCollider2D : Collider2D
     {
