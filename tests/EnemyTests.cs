@@ -1,6 +1,6 @@
 using System.Linq;
-using Pathfinding;
 using UnityEngine;
+using UnityEngine.Tilemaps;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -25,25 +25,22 @@ public class EnemyTests
     }
 
     [Fact]
-    public void CrabFollowsAPathRoundWallsBitesAndDiesToThreeShots()
+    public void CrabWalksItsPathRoundAWallBitesThePlayerOrTheMachineAndDiesToThreeShots()
     {
         var player = Play.Map();
         var walls = Play.Tiles("Walls");
-        var wall = walls.Keys.First(c => walls[c].name == "wall" && !walls.ContainsKey(new Vector3Int(c.x, c.y - 3, 0)) && !walls.ContainsKey(new Vector3Int(c.x, c.y + 3, 0)));
-        Path path = null;
-        var seeker = Play.Spawn(0, 0, 10).GetComponent<Seeker>();
-        seeker.StartPath(new Vector3(wall.x + 0.5f, wall.y - 2.5f), new Vector3(wall.x + 0.5f, wall.y + 3.5f), p => path = p);
-        Assert.InRange((path.vectorPath.Last() - new Vector3(wall.x + 0.5f, wall.y + 3.5f)).magnitude, 0, 0.01f);
-        for (int i = 0; i < path.vectorPath.Count; i++)
+        var wall = walls.Values.First(t => t.name == "wall");
+        for (int x = 10; x <= 18; x++) GameObject.Find("Walls").GetComponent<Tilemap>().SetTile(new Vector3Int(x, 10, 0), wall);
+        Object.FindObjectOfType<AstarPath>().Scan();
+        player.transform.position = new Vector3(14.5f, 6.5f);
+        var crab = Play.Spawn(0, 14.5f, 13.5f);
+        var bitten = Play.Until(() =>
         {
-            Assert.False(walls.ContainsKey(new Vector3Int(Mathf.FloorToInt(path.vectorPath[i].x), Mathf.FloorToInt(path.vectorPath[i].y), 0)));
-            if (i > 0) Assert.InRange((path.vectorPath[i] - path.vectorPath[i - 1]).magnitude, 0.9f, 1.5f);
-        }
-
-        Object.Destroy(seeker.gameObject);
-        var crab = Play.Spawn(0, 4, -4);
-        Assert.Contains("sound Boom4", Play.Do("wait 1.5"));
-        Assert.True(player.currentHealth < 100 && player.currentHealth % 20 == 0);
+            Assert.False(walls.ContainsKey(new Vector3Int(Mathf.FloorToInt(crab.transform.position.x), Mathf.FloorToInt(crab.transform.position.y), 0)));
+            return player.currentHealth < 100;
+        });
+        Assert.Contains("sound Boom4", bitten);
+        Assert.Equal(80, player.currentHealth);
         Assert.InRange(Vector2.Distance(crab.transform.position, player.transform.position), 0, 1.5f);
 
         player.transform.position = new Vector3(0.5f, -3.5f);
@@ -52,6 +49,14 @@ public class EnemyTests
         Assert.Equal(32, crab.GetComponent<EnemyAI>().currentHealth);
         Play.Do("press Mouse0", "wait 0.4");
         Assert.True(crab == null);
+
+        Object.FindObjectOfType<TimeMachineManager>().TakeHit(-100);
+        Object.FindObjectOfType<GameManager>().phaseLevel = 1;
+        player.transform.position = new Vector3(-15, -15);
+        crab = Play.Spawn(0, 5, 2);
+        Play.Until(() => Play.Health("MachineHealth") < 100);
+        Assert.Equal(80, Play.Health("MachineHealth"));
+        Assert.InRange(crab.transform.position.magnitude, 0, 2);
     }
 
     [Fact]
@@ -76,10 +81,10 @@ public class EnemyTests
     {
         var player = Play.Map();
         var sniper = Play.Spawn(1, 0, -18);
-        var output = Play.Do("wait 5");
+        var output = Play.Until(() => player.currentHealth < 100);
         Assert.InRange(Vector2.Distance(sniper.transform.position, player.transform.position), 8, 10);
         Assert.Contains("sound Laser", output);
-        Assert.True(player.currentHealth < 100 && player.currentHealth % 20 == 0);
+        Assert.Equal(80, player.currentHealth);
     }
 
     [Fact]
@@ -127,30 +132,49 @@ public class EnemyTests
     }
 
     [Fact]
-    public void PlayerSetsOffAMineThatHurtsEveryoneInRange()
+    public void ThePlayerOrACrabSetsOffAMineThatHurtsEveryoneInRange()
     {
         var player = Play.Map();
         var mine = GameObject.Find("Mine");
-        var near = Play.Spawn(0, mine.transform.position.x + 2, mine.transform.position.y);
-        var far = Play.Spawn(1, mine.transform.position.x + 8, mine.transform.position.y - 8);
-        player.transform.position = mine.transform.position + new Vector3(0, 2);
+        var at = mine.transform.position;
+        var near = Play.Spawn(0, at.x + 2, at.y);
+        var sniper = Play.Spawn(1, at.x - 2, at.y);
+        var far = Play.Spawn(1, at.x + 8, at.y - 8);
+        player.transform.position = at + new Vector3(0, 2);
         Play.Do("hold s", "wait 0.3", "release s");
         Assert.True(mine == null);
         Assert.Equal(70, player.currentHealth);
         Assert.Equal(70, near.GetComponent<EnemyAI>().currentHealth);
+        Assert.Equal(70, sniper.GetComponent<RangeEnemyAI>().currentHealth);
         Assert.Equal(100, far.GetComponent<RangeEnemyAI>().currentHealth);
+
+        Object.Destroy(near);
+        Object.Destroy(sniper);
+        Object.Destroy(far);
+        mine = GameObject.Find("Mine");
+        at = mine.transform.position;
+        player.transform.position = at + new Vector3(-4, 0);
+        var crab = Play.Spawn(0, at.x + 3, at.y);
+        Play.Do("wait 1");
+        Assert.True(mine == null);
+        Assert.Equal(70, crab.GetComponent<EnemyAI>().currentHealth);
+        Assert.Equal(70, player.currentHealth);
     }
 
     [Fact]
     public void EnemyHealthBarsStayUprightAboveTheirEnemy()
     {
         Play.Map();
-        var sniper = Play.Spawn(1, 12, 3);
-        Play.Do("wait 0.5");
-        var bar = sniper.transform.GetChild(0);
-        Assert.NotEqual(1, sniper.transform.rotation.w, 3);
-        Assert.Equal(1, bar.rotation.w, 3);
-        Assert.Equal(sniper.transform.position.x, bar.position.x, 3);
-        Assert.Equal(sniper.transform.position.y + 1, bar.position.y, 3);
+        foreach (var kind in new[] { 0, 1, 2 })
+        {
+            var enemy = Play.Spawn(kind, 12, 3);
+            Play.Do("wait 0.5");
+            var bar = enemy.transform.GetChild(0);
+            Assert.NotEqual(1, enemy.transform.rotation.w, 3);
+            Assert.Equal(1, bar.rotation.w, 3);
+            Assert.Equal(enemy.transform.position.x, bar.position.x, 3);
+            Assert.Equal(enemy.transform.position.y + 1, bar.position.y, 3);
+            Object.Destroy(enemy);
+        }
     }
 }

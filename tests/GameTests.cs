@@ -17,10 +17,13 @@ public class GameTests
         Object.FindObjectOfType<AstarPath>().Scan();
         var way = new Vector3(0, 1);
         var light = turret.GetComponent<Light2D>();
-        player.transform.position = at + way * 2.5f;
         var crab = Play.Spawn(0, at.x - way.x * 12, at.y - way.y * 12);
         Play.Spawn(2, at.x + way.y * 4, at.y + way.x * 4);
 
+        player.transform.position = at + way * 3.5f;
+        Play.Do("press e", "wait 0.6");
+        Assert.Equal(3f, light.pointLightOuterRadius);
+        player.transform.position = at + way * 2.5f;
         Play.Do("press e");
         Assert.Equal((1f, 1f, 1f, 10f), (light.color.r, light.color.g, light.color.b, light.pointLightOuterRadius));
         var output = Play.Do("wait 2.5");
@@ -52,6 +55,8 @@ public class GameTests
         Assert.Equal(0, Time.timeScale);
         Assert.Contains("WinMenuUI", Play.Do("press Escape", "show"));
         Assert.DoesNotContain("PauseMenuUI", Play.Do("show"));
+        Play.Do("click WinMenu.QuitGame");
+        Assert.True(Host.quitRequested);
         Assert.Contains("scene StartMenu", Play.Do("click WinMenu.LoadMenu", "show"));
 
         Play.Map();
@@ -67,10 +72,8 @@ public class GameTests
         var player = Play.Map();
         player.takeHit(100);
         Assert.Contains("LostMenuUI", Play.Do("show"));
-        Assert.Contains("scene StartMenu", Play.Do("click LostMenu.LoadMenu", "show"));
-        Play.Map();
-        player.takeHit(100);
         Play.Do("click LostMenu.QuitGame");
         Assert.True(Host.quitRequested);
+        Assert.Contains("scene StartMenu", Play.Do("click LostMenu.LoadMenu", "show"));
     }
 }

@@ -12,7 +12,7 @@ public class MenuTests
         Assert.Contains("scene Credit", Play.Do("click Ui.ToCredit", "show"));
         Assert.Contains("scene StartMenu", Play.Do("click Ui.ToMenu", "show"));
         Assert.Contains("scene Map", Play.Do("click Ui.StartGame", "show"));
-        Assert.Contains("scene Map", Play.Do("click Ui.RestartGame", "click PauseMenu.LoadMenu", "click Ui.RestartGame", "show"));
+        Assert.Contains("scene Map", Play.Do("click PauseMenu.LoadMenu", "click Ui.RestartGame", "show"));
         Play.Load("StartMenu");
         Play.Do("click Ui.QuitGame");
         Assert.True(Host.quitRequested);
@@ -47,6 +47,9 @@ public class MenuTests
         Object.FindObjectOfType<GameManager>().EndGame(true);
         Assert.DoesNotContain("PauseMenuUI", Play.Do("press Escape", "show"));
 
+        Play.Map();
+        Play.Do("press Escape", "click PauseMenu.QuitGame");
+        Assert.True(Host.quitRequested);
         Play.Map();
         Assert.Contains("scene StartMenu", Play.Do("press Escape", "click PauseMenu.LoadMenu", "show"));
     }

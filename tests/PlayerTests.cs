@@ -51,6 +51,12 @@ public class PlayerTests
         Object.Destroy(crab);
         Play.Do("press Mouse1", "wait 0.4");
         Assert.Equal(75, tank.GetComponent<TankEnemy>().currentHealth);
+        var sniper = Play.Spawn(1, player.firePoint.position.x + 0.3f, player.firePoint.position.y);
+        Object.Destroy(tank);
+        Play.Do("press Mouse1", "wait 0.4");
+        Assert.Equal(25, sniper.GetComponent<RangeEnemyAI>().currentHealth);
+        Assert.True(player.currentHealth < 100);
+        Assert.Equal(player.currentHealth, Play.Health("PlayerHealth"));
     }
 
     [Fact]
@@ -67,6 +73,14 @@ public class PlayerTests
         Assert.True(still != null);
         Play.Do("wait 0.2");
         Assert.True(still == null);
+
+        var sniper = Play.Spawn(1, 12, 10);
+        var tank = Play.Spawn(2, -12, 10);
+        foreach (var enemy in new[] { sniper, tank })
+            Object.Instantiate(player.bullet, enemy.transform.position + new Vector3(0, -1.5f), Quaternion.identity).GetComponent<Rigidbody2D>().velocity = new Vector2(0, 10);
+        Play.Do("wait 0.3");
+        Assert.Equal(66, sniper.GetComponent<RangeEnemyAI>().currentHealth);
+        Assert.Equal(95, tank.GetComponent<TankEnemy>().currentHealth);
     }
 
     [Fact]

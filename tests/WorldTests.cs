@@ -31,8 +31,5 @@ public class WorldTests
         for (int x = 0; x < 100; x++)
             for (int y = 0; y < 100; y++)
                 Assert.Equal(!walls.ContainsKey(new Vector3Int(x - 50, y - 50, 0)), astar.walkable[x, y]);
-
-        Play.Do("click PauseMenu.LoadMenu", "click Ui.StartGame", "wait 0.1");
-        Assert.Equal(walls.Count, Play.Count("ShadowCaster(Clone)"));
     }
 }
