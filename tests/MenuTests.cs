@@ -50,8 +50,7 @@ public class MenuTests
         Play.Map();
         Play.Do("press Escape", "click PauseMenu.QuitGame");
         Assert.True(Host.quitRequested);
-        Play.Map();
-        Assert.Contains("scene StartMenu", Play.Do("press Escape", "click PauseMenu.LoadMenu", "show"));
+        Assert.Contains("scene StartMenu", Play.Do("click PauseMenu.LoadMenu", "show"));
     }
 
     [Fact]
