@@ -9,10 +9,9 @@ using UnityEngine.Tilemaps;
 public class Destructible : MonoBehaviour
 {
     /// <summary>
-    /// Keyed by the tile asset's instance ID, so every cell using the same tile asset shares one
-    /// life counter.
+    /// Keyed by the cell, so each cell keeps its own life counter.
     /// </summary>
-    private Dictionary<int, float> destroyableTileLife = new Dictionary<int, float>();
+    private Dictionary<Vector3Int, float> destroyableTileLife = new Dictionary<Vector3Int, float>();
 
     private Tilemap destructibleTile;
 
@@ -99,7 +98,7 @@ public class Destructible : MonoBehaviour
 
     private float ChangeLife(TileBase tile, Vector3 hitPos, float damage)
     {
-        int id = tile.GetInstanceID();
+        Vector3Int id = destructibleTile.WorldToCell(hitPos);
         // Plain tiles without a life value break on the first hit.
         float start_life = tile as DestroyableTile == null ? 1 : (tile as DestroyableTile).GetLife();
 
@@ -120,10 +119,11 @@ public class Destructible : MonoBehaviour
             for (int j = 0; j < collider.positions.Count; j++)
             {
                 // Exact float equality works because both sides are integers plus 0.5; it relies
-                // on the collider child order matching the positions list.
+                // on the collider child order matching the positions list, which removing the
+                // child at once keeps when several cells break in one frame.
                 if (collider.positions[j] == position)
                 {
-                    Destroy(collider.shadowCastersContainer.GetChild(j).gameObject);
+                    DestroyImmediate(collider.shadowCastersContainer.GetChild(j).gameObject);
 
                     collider.positions.RemoveAt(j);
                 }

@@ -209,6 +209,8 @@ public class EnemyAI : MonoBehaviour
         if(distanceMachine < distancePlayer - offset)
         {
             MakeEnemyLookAtTimeMachine();
+            // Records which target was chosen, so Attack picks the matching coroutine.
+            seekingTarget = false;
             
             if(timeMachineInRange())
             {   
@@ -219,13 +221,12 @@ public class EnemyAI : MonoBehaviour
             {
                 animator.SetBool("IsRunning", true);
                 seeker.StartPath(rb.position, timeMachine.position, PathComplete);
-                // Records which target was chosen, so Attack picks the matching coroutine.
-                seekingTarget = false;
             }
         }
         else
         {
             MakeEnemyLookAtPlayer();
+            seekingTarget = true;
 
             if(targetInRange())
             {
@@ -237,7 +238,6 @@ public class EnemyAI : MonoBehaviour
             
                 animator.SetBool("IsRunning", true);
                 seeker.StartPath(rb.position, target.position, PathComplete);
-                seekingTarget = true;
             }
         }
 

@@ -21,6 +21,7 @@ public class Meteo : MonoBehaviour
 
     bool wasWhite = false;
     bool thunder = false;
+    Color colorBeforeThunder;
     float thunderTime = 0;
     #endregion
 
@@ -116,6 +117,7 @@ public class Meteo : MonoBehaviour
         {
             thunderTime = Random.Range(0.4f, rainingTime/1.5f + 0.2f);
             thunder = true;
+            colorBeforeThunder = GetComponent<Light2D>().color;
             // The int overload of Random.Range never returns maxNumberOfStrikes.
             numberOfStrikes = Random.Range(minNumberOfStrikes, maxNumberOfStrikes);
         }
@@ -132,8 +134,7 @@ public class Meteo : MonoBehaviour
             if (wasWhite)
             {
                 striked++;
-                // Overwrites the day-night colour; UpdateLight sets it again on the next frame
-                // unless day-night is turned off.
+                // Overwrites the day-night colour until the last strike is over.
                 GetComponent<Light2D>().color = Color.black;
                 
             }
@@ -149,6 +150,7 @@ public class Meteo : MonoBehaviour
         {
             thunder = false;
             striked = 0;
+            GetComponent<Light2D>().color = colorBeforeThunder;
         }
     }
 

@@ -208,8 +208,8 @@ public class PlayerMovement : MonoBehaviour
     }
 
 	/// <summary>
-	/// Takes the missing rounds from reserve, e.g. ammo 5, total 40: total becomes 30 and ammo
-	/// becomes min(15, 30) = 15.
+	/// Takes the missing rounds from reserve, as many as it holds, e.g. ammo 5, total 40: total
+	/// becomes 30 and ammo 15; ammo 5, total 4: total becomes 0 and ammo 9.
 	/// </summary>
 	IEnumerator Reload()
     {
@@ -222,9 +222,10 @@ public class PlayerMovement : MonoBehaviour
 
 			yield return new WaitForSeconds(0.5f);
 
-			ammoTotal = ammoTotal - (MAX_AMMO - ammo);
+			int taken = Mathf.Min(MAX_AMMO - ammo, ammoTotal);
+			ammoTotal = ammoTotal - taken;
 
-			ammo = Mathf.Min(MAX_AMMO, ammoTotal);
+			ammo = ammo + taken;
 
 			gunAnimator.SetBool("IsReloading", false);
 			reloading = false;

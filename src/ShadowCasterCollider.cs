@@ -73,11 +73,12 @@ public class ShadowCasterCollider : MonoBehaviour
         if (removePreviouslyGenerated)
         {
             // The casters are expected to sit in the container; DestroyImmediate removes them in
-            // the same frame, before new ones are added.
-            foreach (Transform t in shadowCastersContainer)
+            // the same frame, before new ones are added, last first so no child is skipped.
+            for (int i = shadowCastersContainer.childCount - 1; i >= 0; i--)
             {
-                DestroyImmediate(t.gameObject);
+                DestroyImmediate(shadowCastersContainer.GetChild(i).gameObject);
             }
+            positions.Clear();
         }
 
         // instantiate objects in our arrays, where we need shadow casters

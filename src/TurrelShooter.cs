@@ -141,6 +141,8 @@ public class TurrelShooter : MonoBehaviour
     public void Activate()
     {
         Aim();
+        // Ends a chain still waiting from before a quick switch off and on.
+        StopAllCoroutines();
         StartCoroutine(Shoot());
         activated = true;
     }
@@ -152,10 +154,15 @@ public class TurrelShooter : MonoBehaviour
 
     private void Aim()
     {
-        // Destroyed Unity objects compare equal to null, which resets the search after a kill.
+        // Destroyed Unity objects compare equal to null, which resets the search after a kill;
+        // else the tracked enemy's distance is measured again, as it may have moved.
         if (closestEnemy == null)
         {
             closestDistance = Mathf.Infinity;
+        }
+        else
+        {
+            closestDistance = Vector2.Distance(closestEnemy.transform.position, body.position);
         }
   
         foreach (EnemyAI en in enemies)

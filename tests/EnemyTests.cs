@@ -57,6 +57,10 @@ public class EnemyTests
         Play.Until(() => Play.Health("MachineHealth") < 100);
         Assert.Equal(80, Play.Health("MachineHealth"));
         Assert.InRange(crab.transform.position.magnitude, 0, 2);
+        Object.Destroy(crab);
+        crab = Play.Spawn(0, 1.5f, 0);
+        Play.Until(() => Play.Health("MachineHealth") < 80);
+        Assert.Equal(60, Play.Health("MachineHealth"));
     }
 
     [Fact]

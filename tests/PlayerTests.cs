@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Tilemaps;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -43,6 +45,9 @@ public class PlayerTests
         Assert.Equal(15, emptied.Split("sound Gunshot").Length - 1);
         Assert.Contains("sound Reload", emptied);
         Assert.Contains("Ammo: 15/56", Play.Do("show"));
+        player.ammoTotal = 3;
+        Play.Do("hold Mouse0", "wait 0.5", "release Mouse0", "wait 0.2", "press r", "wait 1");
+        Assert.Contains("Ammo: 14/0", Play.Do("show"));
 
         var crab = Play.Spawn(0, player.firePoint.position.x + 0.3f, player.firePoint.position.y);
         Play.Do("press Mouse1", "wait 0.4");
@@ -100,11 +105,23 @@ public class PlayerTests
         Play.Do("press Mouse0", "wait 0.4");
         Assert.False(walls.ContainsKey(cell));
         Assert.Equal(casters - 1, Play.Count("ShadowCaster(Clone)"));
+        cell = Target("wall");
+        player.transform.position = new Vector3(cell.x + 0.5f, cell.y - 3.5f, 0);
+        Play.Do("wait 0.1", "press Mouse0", "wait 0.4", "press Mouse0", "wait 0.4");
+        Assert.Equal("wall broken", walls[cell].name);
 
         cell = Target("border");
         player.transform.position = new Vector3(cell.x + 0.5f, cell.y - 3.5f, 0);
         Play.Do("wait 0.1", "press Mouse0", "wait 0.4", "press Mouse0", "wait 0.4", "press Mouse0", "wait 0.4");
         Assert.Equal("border", walls[cell].name);
         Assert.Equal(casters - 1, Play.Count("ShadowCaster(Clone)"));
+
+        var tilemap = GameObject.Find("Walls").GetComponent<Tilemap>();
+        var pair = new List<Vector3Int>();
+        while (pair.Count < 2) { pair.Add(Target("wall")); tilemap.SetTile(pair[^1], Object.FindObjectOfType<TileSet>().GetWallTile()[0]); }
+        foreach (var c in pair.OrderBy(c => c.y).ThenBy(c => c.x))
+            Object.Instantiate(player.bullet, new Vector3(c.x + 0.5f, c.y - 1.5f), Quaternion.identity).GetComponent<Rigidbody2D>().velocity = new Vector2(0, 10);
+        Play.Do("wait 0.3");
+        Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "ShadowCaster(Clone)" && pair.Contains(new Vector3Int(Mathf.FloorToInt(t.position.x), Mathf.FloorToInt(t.position.y), 0)));
     }
 }

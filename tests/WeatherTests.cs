@@ -42,6 +42,16 @@ public class WeatherTests
         Assert.DoesNotContain("sound Boom2", quiet);
         Assert.Equal(still, light.color.ToString());
         Assert.Equal(0, Play.Count("Drop(Clone)"));
+
+        Play.Map();
+        light = Object.FindObjectOfType<Meteo>().GetComponent<Light2D>();
+        Play.Do("click Meteo.DisableDayNight true");
+        string kept = light.color.ToString();
+        string heard = "";
+        for (int i = 0; i < 7500 && !heard.Contains("sound Boom2"); i++) heard += Play.Do("wait 0.02");
+        Assert.Contains("sound Boom2", heard);
+        Play.Do("wait 0.2");
+        Assert.Equal(kept, light.color.ToString());
     }
 
     [Fact]

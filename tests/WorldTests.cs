@@ -27,6 +27,10 @@ public class WorldTests
 
         Assert.Equal(walls.Count, Play.Count("ShadowCaster(Clone)"));
         Assert.Equal(walls.Count, DataModel.Shadow.hits.Cast<bool>().Count(h => h));
+        var shadows = UnityEngine.Object.FindObjectOfType<ShadowCasterCollider>();
+        shadows.Generate();
+        Assert.Equal(walls.Count, Play.Count("ShadowCaster(Clone)"));
+        Assert.Equal(walls.Count, shadows.positions.Count);
         var astar = UnityEngine.Object.FindObjectOfType<AstarPath>();
         for (int x = 0; x < 100; x++)
             for (int y = 0; y < 100; y++)

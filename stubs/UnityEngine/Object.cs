@@ -102,6 +102,7 @@ namespace UnityEngine
 
         /// <summary>Runs to the first yield at once; the rest runs in later frames.</summary>
         public void StartCoroutine(IEnumerator routine) => Host.Run(new Host.Routine { owner = this, body = routine });
+        public void StopAllCoroutines() => Host.routines.RemoveAll(r => r.owner == this);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Host.invokes.Add(new Host.Repeat { owner = this, method = methodName, next = Host.time + time, rate = repeatRate });
@@ -138,7 +139,13 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
         public void Translate(Vector3 translation) => position += rotation * translation;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+        public int childCount => children.Count;
+
+        /// <summary>Walks the live child list by index, as the engine does.</summary>
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < children.Count; i++) yield return children[i];
+        }
     }
 
     public class ScriptableObject : Object
