@@ -55,7 +55,7 @@ public class Destructible : MonoBehaviour
     {
         if (collision.gameObject.CompareTag("Bullet"))
         {
-            Vector3 hitPos = Vector3.zero; ;
+            Vector3 hitPos = Vector3.zero;
 
             ContactPoint2D contactPoint = collision.contacts[0];
 

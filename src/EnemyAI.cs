@@ -276,11 +276,8 @@ public class EnemyAI : MonoBehaviour
 
         if(collider != null)
         {
-            // get the player
-            GameObject target = collider.gameObject;
- 
             // Call take hit
-            target.GetComponentInParent<PlayerMovement>().takeHit(20);
+            collider.gameObject.GetComponentInParent<PlayerMovement>().takeHit(20);
         }
 
         // The sound plays whether or not the hit landed.
@@ -300,11 +297,8 @@ public class EnemyAI : MonoBehaviour
 
         if(collider != null)
         {
-            // get the time machine
-            GameObject target = collider.gameObject;
- 
             // Call take hit
-            target.GetComponent<TimeMachineManager>().TakeHit(20);
+            collider.gameObject.GetComponent<TimeMachineManager>().TakeHit(20);
         }
 
         isAttacking = false;

@@ -25,11 +25,11 @@ public class Map : MonoBehaviour
     /// </summary>
     Vector2 GetTerrainPosition(int x, int y)
     {
-        return new Vector2((float)(x + width) / Seeds.PERLIN, (float)(y + width) / Seeds.PERLIN);
+        return new Vector2((x + width) / Seeds.PERLIN, (y + width) / Seeds.PERLIN);
     }
     Vector2 GetForrestPosition(int x, int y)
     {
-        return new Vector2((float)(x + width) / Seeds.FORREST, (float)(y + width) / Seeds.FORREST);
+        return new Vector2((x + width) / Seeds.FORREST, (y + width) / Seeds.FORREST);
     }
 
     /// <summary>

@@ -189,8 +189,6 @@ public class Meteo : MonoBehaviour
 
     public void SpawnParticle()
     {
-        var left_bottom = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, -20));
-
         for (int i = 0; i < numberToSpawn; i++)
         {
             // Drops land across twice the visible width and height around the camera, at z = -20,

@@ -48,8 +48,6 @@ public class Rain : MonoBehaviour
 
     public void SpawnParticle()
     {
-        var left_bottom = cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, -20));
-
         for (int i = 0; i < numberToSpawn; i++)
         {
             // Drops spread over twice the visible area, at z = -20.

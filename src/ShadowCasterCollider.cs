@@ -124,7 +124,7 @@ public class ShadowCasterCollider : MonoBehaviour
         Shadow.shadowCastersContainer = shadowCastersContainer;
         Shadow.instances = instances;
         Shadow.removePreviouslyGenerated = removePreviouslyGenerated;
-        Debug.Log(cutFromGameObjects.ToArray().Length);
+        Debug.Log(cutFromGameObjects.Count);
         return cutFromGameObjects.ToArray();
     }
 

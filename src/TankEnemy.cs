@@ -175,11 +175,8 @@ public class TankEnemy : MonoBehaviour
 
         if(collider != null)
         {
-            // get the machine
-            GameObject target = collider.gameObject;
- 
             // Call take hit
-            target.GetComponent<TimeMachineManager>().TakeHit(20);
+            collider.gameObject.GetComponent<TimeMachineManager>().TakeHit(20);
         }
 
 

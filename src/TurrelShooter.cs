@@ -72,7 +72,7 @@ public class TurrelShooter : MonoBehaviour
                 
                 light.pointLightOuterRadius = range / 2;
                 // Inner radius is 67% of the outer one, e.g. 6.7 for a range of 20.
-                light.pointLightInnerRadius = (float)0.67 * range / 2;
+                light.pointLightInnerRadius = 0.67f * range / 2;
                 light.color = new Color(1, 1, 1);
                 animator.SetTrigger("Activated");
             }
