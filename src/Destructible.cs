@@ -13,7 +13,7 @@ public class Destructible : MonoBehaviour
     /// </summary>
     private Dictionary<Vector3Int, float> destroyableTileLife = new Dictionary<Vector3Int, float>();
 
-    private Tilemap destructibleTile;
+    private Tilemap tilemap;
 
     private Vector3 pos;
 
@@ -35,7 +35,7 @@ public class Destructible : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        destructibleTile = GetComponent<Tilemap>();
+        tilemap = GetComponent<Tilemap>();
         
         if (indestructableTiles == null) return;
 
@@ -61,8 +61,8 @@ public class Destructible : MonoBehaviour
 
             // Steps half a cell along the contact normal to move from the collider surface into
             // the cell that was hit.
-            hitPos.x = (contactPoint.point.x + destructibleTile.cellSize.x / 2 * contactPoint.normal.x);
-            hitPos.y = (contactPoint.point.y + destructibleTile.cellSize.y / 2 * contactPoint.normal.y);
+            hitPos.x = (contactPoint.point.x + tilemap.cellSize.x / 2 * contactPoint.normal.x);
+            hitPos.y = (contactPoint.point.y + tilemap.cellSize.y / 2 * contactPoint.normal.y);
 
             DestroyTerrain(hitPos);
         }
@@ -71,7 +71,7 @@ public class Destructible : MonoBehaviour
     private void DestroyTerrain(Vector3 hitPos)
     {
 
-        TileBase tile = destructibleTile.GetTile(destructibleTile.WorldToCell(hitPos));
+        TileBase tile = tilemap.GetTile(tilemap.WorldToCell(hitPos));
         if (indestructableTiles != null && tile != null && indTilesId.Contains(tile.name))
         {
             return;
@@ -81,15 +81,15 @@ public class Destructible : MonoBehaviour
         {
             if (ChangeLife(tile, hitPos, 1) <= 0)
             {
-                destructibleTile.SetTile(destructibleTile.WorldToCell(hitPos), null);
+                tilemap.SetTile(tilemap.WorldToCell(hitPos), null);
             }
             else if (tile.name.Contains("wall") && tile as DestroyableTile != null)
             {
                 // Swaps in a more worn wall sprite chosen from the tile's starting life; wall
                 // tiles need life of at least 2 for the index to be valid, e.g. life 3 picks
                 // Walltiles[1].
-                destructibleTile.SetTile(
-                    destructibleTile.WorldToCell(hitPos),
+                tilemap.SetTile(
+                    tilemap.WorldToCell(hitPos),
                     tileSet.GetWallTile()[(int)(tile as DestroyableTile).GetLife() - 2]
                     );
             }
@@ -98,7 +98,7 @@ public class Destructible : MonoBehaviour
 
     private float ChangeLife(TileBase tile, Vector3 hitPos, float damage)
     {
-        Vector3Int id = destructibleTile.WorldToCell(hitPos);
+        Vector3Int id = tilemap.WorldToCell(hitPos);
         // Plain tiles without a life value break on the first hit.
         float start_life = tile as DestroyableTile == null ? 1 : (tile as DestroyableTile).GetLife();
 

@@ -84,7 +84,7 @@ public class Meteo : MonoBehaviour
     void Update()
     {
         // Runs before the other updates so they act on this frame's rain and thunder state.
-        UpdateTemp();
+        UpdateWeather();
 
         if(!disableDayNight)
             UpdateLight();
@@ -96,7 +96,7 @@ public class Meteo : MonoBehaviour
             UpdateLightning();
     }
 
-    private void UpdateTemp()
+    private void UpdateWeather()
     {
         // Starts at 0, so the first frame switches rain off and picks how long the dry spell
         // lasts.

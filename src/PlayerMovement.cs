@@ -70,7 +70,7 @@ public class PlayerMovement : MonoBehaviour
 		// Get inputs from keyboard
 		GetInput();
 
-		MakeCharacterLookAtCamera();
+		MakeCharacterLookAtPointer();
 
 
 		// Shooting
@@ -237,8 +237,8 @@ public class PlayerMovement : MonoBehaviour
 	
     }
 
-	// Comme character is rotated by 180°C we need to apply this to make it face pointer
-	private void MakeCharacterLookAtCamera()
+	// As the character is rotated by 180° we need to apply this to make it face the pointer
+	private void MakeCharacterLookAtPointer()
 	{
 		if (Input.GetAxis("Mouse X") !=0 || Input.GetAxis("Mouse Y") != 0)
 		{

@@ -97,7 +97,7 @@ public class ShadowCasterCollider : MonoBehaviour
         }
 
         Debug.Log("ShadowCasters generated.");
-        List<GameObject> cutFromGameObjects = new List<GameObject>();
+        List<GameObject> shadowCasters = new List<GameObject>();
 
         for (int i = 0; i < height; i++)
         {
@@ -108,9 +108,9 @@ public class ShadowCasterCollider : MonoBehaviour
                 // Destructible relies on to find the matching child index.
                 if (instances[j, i] != null)
                 {
-                    if (!cutFromGameObjects.Contains(instances[j, i]))
+                    if (!shadowCasters.Contains(instances[j, i]))
                     {
-                        cutFromGameObjects.Add(instances[j, i]);
+                        shadowCasters.Add(instances[j, i]);
                         // Destructible compares these positions exactly, so they must stay cell
                         // centres.
                         positions.Add(new Vector2(instances[j, i].transform.position.x, instances[j, i].transform.position.y));
@@ -124,8 +124,8 @@ public class ShadowCasterCollider : MonoBehaviour
         Shadow.shadowCastersContainer = shadowCastersContainer;
         Shadow.instances = instances;
         Shadow.removePreviouslyGenerated = removePreviouslyGenerated;
-        Debug.Log(cutFromGameObjects.Count);
-        return cutFromGameObjects.ToArray();
+        Debug.Log(shadowCasters.Count);
+        return shadowCasters.ToArray();
     }
 
     // Returns true if we find an object with the specified tag at the position
