@@ -41,7 +41,7 @@ public class TurrelShooter : MonoBehaviour
     {
         body = GetComponent<Rigidbody2D>();
 
-        target = GameObject.Find("Target").transform;// Find the time machine
+        target = GameObject.Find("Target").transform;// Find the player
 
         // Initiate the turret lights
         light.pointLightOuterRadius = 3f;
@@ -58,10 +58,10 @@ public class TurrelShooter : MonoBehaviour
         enemies = FindObjectsOfType<EnemyAI>();
         rangeEnemies = FindObjectsOfType<RangeEnemyAI>();
 
-        // Recuperating the direction of the target (time machine)
+        // Recuperating the direction of the target (the player)
         Vector3 dir = new Vector2(target.position.x, target.position.y) - body.position;
 
-        // Activating/deactivating the turrel with 'e' check if the player is around the time machine
+        // Activating/deactivating the turrel with 'e' check if the player is around the turret
         if (Input.GetKeyDown("e") && dir.magnitude < 3f) 
         { 
 
