@@ -74,7 +74,7 @@ public class PlayerMovement : MonoBehaviour
 
 
 		// Shooting
-		if (Input.GetButtonDown("Fire1") && !gunAnimator.GetBool("IsReloading") && ammoTotal != 0 && ammo != 0 && !inMelee && !shooting)
+		if (Input.GetButtonDown("Fire1") && !gunAnimator.GetBool("IsReloading") && ammo != 0 && !inMelee && !shooting)
 		{
 			shooting = true;
 			gunAnimator.SetTrigger("StartedFiring");
@@ -196,7 +196,7 @@ public class PlayerMovement : MonoBehaviour
 		FindObjectOfType<AudioManager>().Play("Gunshot");
 		yield return new WaitForSeconds(0.15f); //delay between shoots
 
-		if (Input.GetKey(KeyCode.Mouse0) && !gunAnimator.GetBool("IsReloading") && ammoTotal != 0 && ammo != 0 && !inMelee)
+		if (Input.GetKey(KeyCode.Mouse0) && !gunAnimator.GetBool("IsReloading") && ammo != 0 && !inMelee)
 		{
 			StartCoroutine(Shoot());
 		}

@@ -48,6 +48,10 @@ public class PlayerTests
         player.ammoTotal = 3;
         Play.Do("hold Mouse0", "wait 0.5", "release Mouse0", "wait 0.2", "press r", "wait 1");
         Assert.Contains("Ammo: 14/0", Play.Do("show"));
+        var last = Play.Do("hold Mouse0", "wait 2.5", "release Mouse0", "wait 1");
+        Assert.Equal(14, last.Split("sound Gunshot").Length - 1);
+        Assert.DoesNotContain("sound Reload", last);
+        Assert.Contains("Ammo: 0/0", Play.Do("show"));
 
         var crab = Play.Spawn(0, player.firePoint.position.x + 0.3f, player.firePoint.position.y);
         Play.Do("press Mouse1", "wait 0.4");
