@@ -7,24 +7,22 @@ using UnityEngine;
 // The global namespace, as in the package.
 public class AstarPath : MonoBehaviour
 {
-    // The grid graph, set by the scene: centre, size in nodes, node size, obstacle layers.
-    public Vector3 center;
+    // The grid graph, set by the scene: size in nodes of one unit, centred on the origin, and obstacle layers.
     public int width, depth;
-    public float nodeSize = 1;
     public LayerMask obstacles;
     internal bool[,] walkable;
 
-    internal Vector3 Node(int x, int y) => new Vector3(center.x + (x + 0.5f - width / 2f) * nodeSize, center.y + (y + 0.5f - depth / 2f) * nodeSize, 0);
+    internal Vector3 Node(int x, int y) => new Vector3(x + 0.5f - width / 2f, y + 0.5f - depth / 2f, 0);
 
     internal (int, int) Nearest(Vector3 p) => (
-        Math.Clamp((int)Math.Floor((p.x - center.x) / nodeSize + width / 2f), 0, width - 1),
-        Math.Clamp((int)Math.Floor((p.y - center.y) / nodeSize + depth / 2f), 0, depth - 1));
+        Math.Clamp((int)Math.Floor(p.x + width / 2f), 0, width - 1),
+        Math.Clamp((int)Math.Floor(p.y + depth / 2f), 0, depth - 1));
 
     /// <summary>Marks each node walkable when no obstacle collider overlaps its square.</summary>
     public void Scan()
     {
         walkable = new bool[width, depth];
-        var half = new Vector2(nodeSize / 2, nodeSize / 2);
+        var half = new Vector2(0.5f, 0.5f);
         for (int x = 0; x < width; x++)
             for (int y = 0; y < depth; y++)
             {
